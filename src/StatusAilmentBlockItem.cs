@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// アイテム防止
+/// </summary>
+public class StatusAilmentBlockItem : StatusAilmentBlock
+{
+}
