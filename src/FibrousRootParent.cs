@@ -59,7 +59,7 @@ public abstract class FibrousRootParent : MonoBehaviour
         thisCollider.enabled = true;
         // The sound plays only during play and only while the root is in the camera's vertical
         // range.
-        if (GameManager.Instance.GameState >= GameState.Start && GameManager.Instance.GameState < GameState.Goal)
+        if (GameManager.Instance.GameState >= GameState.Main && GameManager.Instance.GameState < GameState.GoalEnding)
         {
             if (-Camera.main.orthographicSize <= transform.position.y && transform.position.y <= Camera.main.orthographicSize)
             {

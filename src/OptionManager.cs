@@ -56,12 +56,12 @@ public class OptionManager : MonoBehaviour
         
         languageButton.onClick.AddListener(() =>
         {
-            // Cycles through the languages and wraps to Japan after the last one; nothing is
+            // Cycles through the languages and wraps to Japanese after the last one; nothing is
             // applied until the screen closes.
             languageType++;
             if (languageType == LanguageDataType.Count)
             {
-                languageType = LanguageDataType.Japan;
+                languageType = LanguageDataType.Japanese;
             }
             languageButtonText.text = SingletonMonoBehaviour<LanguageManager>.Instance.ToLanguageName(languageType);
         });

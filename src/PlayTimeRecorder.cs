@@ -12,7 +12,7 @@ public class PlayTimeRecorder : SingletonMonoBehaviour<PlayTimeRecorder>
 
     private void Awake()
     {
-        totalPlayTime = DataManager.Load(Const.TotalPlayTimeTag, 0f);
+        totalPlayTime = DataManager.LoadOrDefault(Const.TotalPlayTimeTag, 0f);
     }
 
     private void Update()

@@ -24,10 +24,10 @@ public class TextFontLocalizeData
 	public void Localize(LanguageManager manager)
 	{
 		// Japanese keeps the fonts set in the scene; any other language indexes localizeFontArray
-		// by its enum value, so the array must hold a font at every non-JP index.
+		// by its enum value, so the array must hold a font at every non-Japanese index.
 		LanguageDataType dataType = manager.GetDeviceLanguageDataType();
 
-		if (dataType != LanguageDataType.JP) {
+		if (dataType != LanguageDataType.Japanese) {
 			Font localizeFont = localizeFontArray[(int)dataType];
 
 			foreach (TextLocalizeData textLocalizeData in textLocalizeDataArray) {

@@ -1,0 +1,8 @@
+/// <summary>
+/// トゥイーンのイージング
+/// </summary>
+public enum EasingType
+{
+	Linear,
+	Smooth,
+}
