@@ -22,6 +22,13 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 		public static float realtimeSinceStartup => frameCount * FrameTime;
 
+		internal static void Reset()
+		{
+			frameCount = 0;
+			time = 0f;
+			timeScale = 1f;
+		}
+
 		internal static void BeginFrame()
 		{
 			frameCount++;
@@ -157,6 +164,7 @@ namespace UnityEngine
 		public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		public static void Register(string path, Func<Object> build) => builders[path] = build;
+		internal static void ClearCache() => cache.Clear();
 
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 

@@ -13,6 +13,8 @@ namespace UnityEngine
 
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
+		internal static void Reset() => touching.Clear();
+
 		internal static void Simulate()
 		{
 			var colliders = Player.LiveObjects().Where(g => g.activeInHierarchy && !g.pendingDestroy)

@@ -43,7 +43,7 @@ namespace UnityEngine
 
 		internal static SceneData ActiveSceneData { get; private set; }
 		internal static bool PointerOverUI { get; private set; }
-		internal static IEnumerable<SceneData> LoadedScenes => scenes;
+		public static IEnumerable<string> LoadedScenes => scenes.Select(s => s.name);
 
 		#region host API
 		public static void RegisterScene(string name, Action builder) => sceneBuilders[name] = builder;
@@ -80,6 +80,21 @@ namespace UnityEngine
 			foreach (var go in objects.Where(g => g.transform.parent == null).ToList())
 				DestroyNow(go);
 			scenes.Clear();
+		}
+
+		/// <summary>Back to a player that has not started, for a new launch in the same process.</summary>
+		public static void Reset()
+		{
+			Shutdown();
+			foreach (var list in new IList[] { objects, behaviours, pendingAwake, pendingDestroy, coroutines, invokes, pendingLoads }) list.Clear();
+			ActiveSceneData = null;
+			QuitRequested = false;
+			pendingClick = null;
+			Time.Reset();
+			Input.Clear();
+			PlayerPrefs.Reload();
+			Resources.ClearCache();
+			Physics.Reset();
 		}
 
 		public static IEnumerable<GameObject> LiveObjects() => objects.Where(g => !g.destroyed);
