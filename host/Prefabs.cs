@@ -197,8 +197,8 @@ static class Prefabs
 	/// </summary>
 	static readonly (string[] blocks, string[] ailments, int sparrows, bool gorilla)[] StageKinds =
 	{
-		(new[] { "Empty", "Root" }, new string[0], 0, false),
-		(new[] { "RootOrder", "RootDouble" }, new string[0], 1, false),
+		(new[] { "Empty", "Empty" }, new string[0], 0, false),
+		(new[] { "Root", "RootOrder", "RootDouble" }, new string[0], 1, false),
 		(new[] { "Sensor", "SensorOnce", "RootRandomSelect" }, new[] { "Roughness", null, "Slip" }, 0, false),
 		(new[] { "ItemDarkness", "ItemConfusion", "ItemWave" }, new[] { null, "Item" }, 0, false),
 		(new[] { "ItemFat", "ItemSlip", "ItemBadWithDirections" }, new string[0], 0, false),
