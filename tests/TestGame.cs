@@ -19,9 +19,10 @@ public sealed class TestGame : IDisposable
 
 	public TestGame(string dataPath = null, Action beforeStart = null)
 	{
+		Player.Reset();
 		DataPath = dataPath ?? Directory.CreateTempSubdirectory("radish").FullName;
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
-		Player.Reset();
+		PlayerPrefs.Reload();
 		// A new launch: the game's own caches of one run start empty.
 		foreach (var (type, field) in new[] { (typeof(GameDataManager), "gameDataCache"), (typeof(RadishGameDataManager), "dataCache") })
 			type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
