@@ -44,6 +44,15 @@ public sealed class TestGame : IDisposable
 		return output.ToString().Substring(from);
 	}
 
+	/// <summary>Repeats a command until the condition holds; gives what was printed.</summary>
+	public string Until(Func<bool> done, string step = "wait 0.05", int max = 600)
+	{
+		var printed = "";
+		for (int i = 0; i < max && !done(); i++) printed += Run(step);
+		Assert.True(done(), "the awaited state never came");
+		return printed;
+	}
+
 	public static T Find<T>(string name) where T : Component => Player.LiveObjects().First(g => g.name == name).GetComponent<T>();
 
 	public void Dispose() => Host.Execute("quit");

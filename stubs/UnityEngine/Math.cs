@@ -170,6 +170,7 @@ namespace UnityEngine
 			string seed = Environment.GetEnvironmentVariable("UNITY_RANDOM_SEED");
 			return int.TryParse(seed, out int s) ? new System.Random(s) : new System.Random();
 		}
+		public static void InitState(int seed) => random = new System.Random(seed);
 		public static float value => (float)random.NextDouble();
 		/// <summary>Both ends inclusive for floats.</summary>
 		public static float Range(float min, float max) => min + (max - min) * value;
