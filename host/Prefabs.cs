@@ -204,7 +204,7 @@ static class Prefabs
 		(new[] { "ItemFat", "ItemSlip", "ItemBadWithDirections" }, new string[0], 0, false),
 		(new[] { "Spawner", "Root", "Empty" }, new string[0], 2, true),
 		(new[] { "RootRandom", "RootOrder", "RootDouble" }, new string[0], 0, true),
-		(new[] { "Empty", "Root", "RootRandomSelect" }, new[] { "Item", "Roughness", "Slip" }, 1, true),
+		(new[] { "Empty", "Empty", "Empty" }, new[] { "Roughness", "Slip", "Item" }, 1, true),
 	};
 
 	static GameData GameData()
