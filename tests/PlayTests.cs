@@ -171,4 +171,50 @@ public class PlayTests
 		Assert.Same(Resources.Load<Sprite>("StageBackground/DayTime/Sky"), TestGame.Find<SpriteRenderer>("SkyTile").sprite);
 		Assert.NotEqual(Color.white, TestGame.Find<Text>("TimeRecordText").color);
 	}
+
+	[Fact]
+	public void RecordsKeepTheFastestAndTheFurthestFallAndClearsRaiseTheState()
+	{
+		using var game = new TestGame();
+		var stage = Stage(3);
+		Assert.False(stage.UpdateTimeRecord(false, 50f));
+		Assert.Equal(50f, stage.FastestTimeRecord);
+		Assert.False(stage.UpdateTimeRecord(true, 10f));
+		Assert.False(stage.UpdateTimeRecord(false, 60f));
+		Assert.True(stage.UpdateTimeRecord(false, 40f));
+		Assert.Equal(40f, stage.FastestTimeRecord);
+
+		stage.SavePreviousDeadPlaceLerp(0.4f);
+		stage.SavePreviousDeadPlaceLerp(0.3f);
+		Assert.Equal(0.4f, stage.PreviousDeadPlaceLerp);
+		stage.StageSkip();
+		Assert.Equal(StageState.Skipped, RadishGameDataManager.RadishGameData.GetStageData(3).stageState);
+		stage.StageClear(true);
+		Assert.Equal(StageState.Cleared, stage.StageState);
+		Assert.Equal(-1f, RadishGameDataManager.RadishGameData.GetStageData(3).previousDeadPlace);
+	}
+
+	[Fact]
+	public void GoalMarksTheRevealButAContinuedRepeatClearChangesNothing()
+	{
+		foreach (var (state, continued, marked, overridden) in new[]
+		{
+			(StageState.NonCleared, false, true, false),
+			(StageState.Skipped, true, true, true),
+			(StageState.Cleared, false, true, true),
+			(StageState.Cleared, true, false, false),
+		})
+		{
+			using var game = new TestGame();
+			Stage(1).StageState = state;
+			LocalCacheManager.Save(Const.SelectStageTag, Stage(1));
+			game.Run("wait 4");
+			if (continued) Game.OpenContinue(false);
+			Game.Goal();
+			Assert.Equal(marked, LocalCacheManager.Exists(Const.StageClearIndexTag));
+			Assert.Equal(overridden, LocalCacheManager.Exists(Const.StageClearOverrideFlagTag));
+			Assert.Equal(StageState.Cleared, Stage(1).StageState);
+			Assert.Contains($"State={(continued ? "Cleared" : "PerfectCleared")}", game.Output);
+		}
+	}
 }
