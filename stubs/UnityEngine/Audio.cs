@@ -15,16 +15,8 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public bool mute;
-		public float volume = 1f;
 		public Audio.AudioMixerGroup outputAudioMixerGroup;
-		public bool isPlaying { get; private set; }
-
-		public void Play()
-		{
-			isPlaying = clip != null;
-			Sound(clip);
-		}
-		public void Stop() => isPlaying = false;
+		public void Play() => Sound(clip);
 		public void PlayOneShot(AudioClip oneShot) => Sound(oneShot);
 
 		void Sound(AudioClip played)

@@ -58,9 +58,7 @@ namespace UnityEngine
 		}
 
 		public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
-		public static bool GetMouseButton(int button) => button == 0 && mouseDown;
 		public static bool GetKey(KeyCode key) => keys.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
 	}
 
 	public static class Screen
@@ -106,7 +104,6 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild => false;
 		public static void Log(object message) => Player.Print($"log: {message}");
-		public static void LogWarning(object message) => Player.Print($"log: {message}");
 		public static void LogError(object message) => Player.Print($"error: {message}");
 		public static void LogException(Exception e)
 		{
@@ -144,7 +141,6 @@ namespace UnityEngine
 	{
 		static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 		public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
-		public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
 	}
 
 	public class TextAsset : Object

@@ -57,7 +57,6 @@ namespace UnityEngine
 
 		public Transform transform { get; private set; }
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
@@ -163,9 +162,7 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) => Player.StartCoroutine(this, routine);
 		public void StopCoroutine(Coroutine routine) => Player.StopCoroutine(routine);
-		public void StopAllCoroutines() => Player.StopCoroutines(this);
 		public void Invoke(string methodName, float time) => Player.Invoke(this, methodName, time);
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class YieldInstruction { }

@@ -51,7 +51,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger = true;
 
 		public Rigidbody attachedRigidbody
 		{
@@ -91,8 +90,5 @@ namespace UnityEngine
 	}
 
 	/// <summary>Marks an object that takes part in trigger contacts.</summary>
-	public class Rigidbody : Component
-	{
-		public bool isKinematic = true;
-	}
+	public class Rigidbody : Component { }
 }

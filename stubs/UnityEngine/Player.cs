@@ -313,12 +313,6 @@ namespace UnityEngine
 			if (c != null) c.done = true;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (var c in coroutines)
-				if (c.owner == owner) c.done = true;
-		}
-
 		internal static void Invoke(MonoBehaviour owner, string method, float time) => invokes.Add((owner, method, Time.time + time));
 		#endregion
 
@@ -400,7 +394,6 @@ namespace UnityEngine
 		{
 			var go = new GameObject(source.name, source.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
 			go.tag = source.tag;
-			go.layer = source.layer;
 			if (!source.activeSelf) go.SetActive(false);
 			map[source] = go;
 			map[source.transform] = go.transform;

@@ -10,7 +10,6 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 
 		public static Camera main => Player.LiveObjects().Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
@@ -34,8 +33,7 @@ namespace UnityEngine
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
-		public bool flipX, flipY;
-		public Color color = Color.white;
+		public bool flipY;
 	}
 
 	public class ParticleSystemRenderer : Renderer { }
@@ -44,7 +42,6 @@ namespace UnityEngine
 	{
 		public bool isPlaying { get; private set; }
 		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
 		public void Clear() { }
 	}
 
@@ -60,12 +57,9 @@ namespace UnityEngine
 		public int height { get; protected set; }
 	}
 
-	public enum TextureFormat { RGBA32, RGB24, ARGB32 }
-
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
 		/// <summary>Nothing renders here, so the screen reads back blank.</summary>
 		public void ReadPixels(Rect source, int destX, int destY) { }

@@ -12,7 +12,6 @@ namespace UnityEngine.SceneManagement
 		/// <summary>An unloaded or unknown scene has no name.</summary>
 		public string name => data != null && data.loaded ? data.name : null;
 		public bool isLoaded => data != null && data.loaded;
-		public bool IsValid() => data != null;
 	}
 
 	public static class SceneManager
@@ -26,7 +25,6 @@ namespace UnityEngine.SceneManagement
 		}
 		public static bool UnloadScene(string sceneName) => Player.UnloadScene(sceneName);
 		public static Scene GetSceneByName(string name) => new Scene(Player.FindScene(name));
-		public static Scene GetActiveScene() => new Scene(Player.ActiveSceneData);
 		public static void MoveGameObjectToScene(GameObject go, Scene scene) => go.sceneData = scene.data;
 	}
 }

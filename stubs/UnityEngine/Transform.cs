@@ -76,14 +76,6 @@ namespace UnityEngine
 			list.Remove(this);
 			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
 		}
-		public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-
-		public Transform Find(string childName)
-		{
-			foreach (var c in children)
-				if (c.name == childName) return c;
-			return null;
-		}
 	}
 
 	/// <summary>
