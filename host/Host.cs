@@ -40,6 +40,19 @@ public static class Host
 	{
 		var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) return true;
+		try
+		{
+			return Execute(words);
+		}
+		catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+		{
+			Player.Print($"host: cannot read {line.Trim()}");
+			return true;
+		}
+	}
+
+	static bool Execute(string[] words)
+	{
 		float Number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
 		switch (words[0])
 		{
