@@ -85,15 +85,16 @@ static class Prefabs
 		return sparrow = go.Add<Sparrow>();
 	}
 
+	static ItemLevel itemLevel;
 	static ItemLevel ItemLevel()
 	{
 		var go = Obj("ItemLevel", null, 0.5f, 0.5f);
 		go.Add<SpriteRenderer>();
-		return go.Add<ItemLevel>(l => l.sprites = new[] { Sprite("level1"), Sprite("level2"), Sprite("level3") });
+		return itemLevel = go.Add<ItemLevel>(l => l.sprites = new[] { Sprite("level1"), Sprite("level2"), Sprite("level3") });
 	}
 
 	public static Sparrow SparrowPrefab => Player.BuildAsset(() => sparrow ?? Sparrow());
-	public static ItemLevel ItemLevelPrefab => Player.BuildAsset(ItemLevel);
+	public static ItemLevel ItemLevelPrefab => Player.BuildAsset(() => itemLevel ?? ItemLevel());
 
 	#region stage blocks
 	/// <summary>A root hair: its collider is on only while it is up; the SpriteStudio root sits under a pivot.</summary>
