@@ -3,12 +3,12 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 using static PlayTests;
 
 /// <summary>Job 8: items, status ailments and status ailment blocks.</summary>
 public class AilmentTests
 {
-	static GameObject Object(string name) => Player.LiveObjects().FirstOrDefault(g => g.name == name);
 	static Girl Girl => GameManager.Instance.girl;
 	static T Ailment<T>() where T : StatusAilment => Object(typeof(T).Name).GetComponent<T>();
 
@@ -19,7 +19,7 @@ public class AilmentTests
 	static TestGame Launch(int stage)
 	{
 		var game = new TestGame();
-		LocalCacheManager.Save(Const.SelectStageTag, GameDataManager.GameData.stages[stage - 1]);
+		LocalCacheManager.Save(Const.SelectStageTag, Stage(stage));
 		game.Run(Opening);
 		return game;
 	}

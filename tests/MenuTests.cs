@@ -3,13 +3,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 using static PlayTests;
 
 /// <summary>Jobs 9 to 12: stage select, options, dialogs and localization.</summary>
 public class MenuTests
 {
-	static StageData Stage(int number) => GameDataManager.GameData.stages[number - 1];
-	static GameObject Object(string name) => Player.LiveObjects().FirstOrDefault(g => g.name == name);
 	static StageNode Node(int stage) => Object("StageNode" + stage).GetComponent<StageNode>();
 	const string ToStageSelect = "wait 4\nkey Escape\nwait 2";
 

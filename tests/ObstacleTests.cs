@@ -3,13 +3,12 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 using static PlayTests;
 
 /// <summary>Jobs 5 to 7: obstacles, continue after a hit, skip a stage.</summary>
 public class ObstacleTests
 {
-	static StageData Stage(int number) => GameDataManager.GameData.stages[number - 1];
-	static GameObject Object(string name) => Player.LiveObjects().FirstOrDefault(g => g.name == name);
 	static GameManager Game => GameManager.Instance;
 
 	static TestGame Launch(int stage, int seed = 1)

@@ -2,14 +2,13 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 /// <summary>Jobs 1 to 4 and 14: launch, play, clear and fall.</summary>
 public class PlayTests
 {
 	public const string Opening = "wait 4\nclick StartButton\n";
 	public static string Climb(int taps, float interval = 0.3f) => string.Concat(Enumerable.Repeat($"tap\nwait {interval}\n", taps));
-
-	static StageData Stage(int number) => GameDataManager.GameData.stages[number - 1];
 
 	static GameManager Game => GameManager.Instance;
 

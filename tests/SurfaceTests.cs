@@ -2,12 +2,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 using static PlayTests;
 
 /// <summary>Job 15: the rest of what the code offers.</summary>
 public class SurfaceTests
 {
-	static GameObject Object(string name) => Player.LiveObjects().FirstOrDefault(g => g.name == name);
 
 	[Fact]
 	public void SuccessScrollsItsAdTitleSetsItsChildrenAndPlaysWhatItsEventsName()

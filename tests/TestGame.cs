@@ -53,6 +53,9 @@ public sealed class TestGame : IDisposable
 		return printed;
 	}
 
+	public static StageData Stage(int number) => GameDataManager.GameData.stages[number - 1];
+	public static GameObject Object(string name) => Player.LiveObjects().FirstOrDefault(g => g.name == name);
+
 	public static T Find<T>(string name) where T : Component => Player.LiveObjects().First(g => g.name == name).GetComponent<T>();
 
 	public void Dispose() => Host.Execute("quit");
