@@ -54,6 +54,8 @@ public static class Host
 	static bool Execute(string[] words)
 	{
 		float Number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
+		// An app in the background gets no input.
+		if (paused && (words[0] == "tap" || words[0] == "key" || words[0] == "click")) return true;
 		switch (words[0])
 		{
 			case "wait":
@@ -62,11 +64,11 @@ public static class Host
 				break;
 			case "tap":
 				Input.Tap(words.Length >= 3 ? new Vector3(Number(1), Number(2)) : new Vector3(Screen.width / 2f, Screen.height / 2f));
-				Frame();
+				Player.Frame();
 				break;
 			case "key":
 				Input.HoldKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
-				Frame();
+				Player.Frame();
 				break;
 			case "click":
 				Click(string.Join(" ", words.Skip(1)));
@@ -94,11 +96,6 @@ public static class Host
 		return false;
 	}
 
-	static void Frame()
-	{
-		if (!paused) Player.Frame();
-	}
-
 	static void Quit() => Player.Shutdown();
 
 	static void Click(string name)
@@ -112,7 +109,7 @@ public static class Host
 		}
 		if (!button.interactable) Player.Print($"host: {name} is not interactable");
 		Player.Click(button);
-		Frame();
+		Player.Frame();
 	}
 
 	/// <summary>Each loaded scene, then each active Text, Slider and Button in it.</summary>

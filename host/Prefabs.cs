@@ -202,7 +202,7 @@ static class Prefabs
 		(new[] { "Root", "RootOrder", "RootDouble" }, new string[0], 1, false),
 		(new[] { "Sensor", "SensorOnce", "RootRandomSelect" }, new[] { "Roughness", null, "Slip" }, 0, false),
 		(new[] { "ItemDarkness", "ItemConfusion", "ItemWave" }, new[] { null, "Item" }, 0, false),
-		(new[] { "ItemFat", "ItemSlip", "ItemBadWithDirections" }, new string[0], 0, false),
+		(new[] { "ItemFat", "ItemBadWithDirections", "ItemSlip" }, new string[0], 0, false),
 		(new[] { "Spawner", "Root", "Empty" }, new string[0], 2, true),
 		(new[] { "RootRandom", "RootOrder", "RootDouble" }, new string[0], 0, true),
 		(new[] { "Empty", "Empty", "Empty" }, new[] { "Roughness", "Slip", "Item" }, 1, true),

@@ -155,7 +155,9 @@ static class Scenes
 			gm.previousDeadPlaceLine = Obj("PreviousDeadPlaceLine").transform;
 		});
 		var gameManager = canvas.GetComponent<GameManager>();
-		Button("StartButton", c, gameManager.BeginPlay, 0, -400);
+		// The opening's Begin shows the Start button, its End hides it.
+		canvas.GetComponent<Animator>().clips.First(clip => clip.trigger == "Begin").shows = new[] { Button("StartButton", c, gameManager.BeginPlay, 0, -400).gameObject.Inactive() };
+		canvas.Clip("End", 0);
 		canvas.Add<MainCanvas>().Set("headerTransformArray", new RectTransform[0]).Set("footerTransformArray", new RectTransform[0]);
 		Localize(canvas, (4001, startLabel), (4013, pauseText.GetComponent<Text>()));
 

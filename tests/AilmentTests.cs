@@ -25,7 +25,7 @@ public class AilmentTests
 	}
 
 	/// <summary>Climbs until the output shows the line; gives what was printed.</summary>
-	static string ClimbUntil(TestGame game, string line) => game.Until(() => game.Output.Contains(line), "tap\nwait 0.3", 60);
+	static string ClimbUntil(TestGame game, string line, float interval = 0.3f) => game.Until(() => game.Output.Contains(line), $"tap\nwait {interval}", 60);
 
 	static float Power(int climbCount) => ((Func<float, int, float>)typeof(Girl).GetField("getPowerFunc", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Girl))(5f, climbCount);
 
@@ -105,7 +105,9 @@ public class AilmentTests
 	{
 		using var game = Launch(5);
 		var before = (Girl.gravity, Girl.power, Girl.withstandTime, Girl.fatiguePower, Girl.fatigueWithstandTime);
-		var output = ClimbUntil(game, "spritestudio SlipEffect start");
+		var output = ClimbUntil(game, "spritestudio SlipEffect start", 0.4f);
+		// Overweight has ended before the Slip begins, so the Slip keeps her own values.
+		Assert.False(Girl.GirlAnimation.climbFatAnimation.gameObject.activeSelf);
 		Assert.Contains("spritestudio SlipEffect wait", game.Run("wait 0.6"));
 		Assert.Equal(10f, Girl.power);
 		Assert.Equal(0f, Girl.withstandTime);

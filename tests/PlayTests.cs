@@ -19,7 +19,9 @@ public class PlayTests
 		using (var game = new TestGame())
 		{
 			data = game.DataPath;
-			var output = game.Run("wait 4");
+			// The Start button comes with the opening, not under the title.
+			var output = game.Run("wait 1\nclick StartButton\nwait 3");
+			Assert.DoesNotContain("analytics StageBegin", output);
 			Assert.True(SingletonMonoBehaviour<SoundManager>.ExistsInstance && SingletonMonoBehaviour<AdManager>.ExistsInstance);
 			Assert.True(DataManager.Exists(Const.RadishGameDataTag) && DataManager.ExistsBackup(Const.RadishGameDataTag));
 			Assert.Contains("animator StageCanvas Begin\nsound bgm_stage\n", output);
@@ -95,7 +97,8 @@ public class PlayTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.NotEqual(time, TestGame.Find<Text>("TimeRecordText").text);
 
-		game.Run("pause\nresume");
+		// A tap while in the background reaches nothing.
+		game.Run("pause\ntap\nresume\nwait 0.3");
 		Assert.Equal(GameState.Pause, Game.GameState);
 	}
 

@@ -16,6 +16,8 @@ namespace UnityEngine
 		public float length;
 		/// <summary>Method names, or "Method:argument", sent at the clip's end.</summary>
 		public string[] events = new string[0];
+		/// <summary>Objects the clip's curves keep active while its state lasts; other states hide them.</summary>
+		public GameObject[] shows = new GameObject[0];
 	}
 
 	public class Animator : Behaviour
@@ -50,6 +52,8 @@ namespace UnityEngine
 		{
 			var clip = clips.FirstOrDefault(c => c.trigger == trigger);
 			if (clip == null) return;
+			foreach (var other in clips)
+				foreach (var go in other.shows) go.SetActive(other == clip);
 			playing = clip;
 			elapsed = 0;
 		}
