@@ -81,6 +81,7 @@ public class SurfaceTests
 	public void TheDebugOverlayDrawsTheTimeAndTheSplashForItsPeriod()
 	{
 		using var game = new TestGame();
+		// Turned on twice, it still makes one overlay.
 		AAFQMenu.debugRaycast = true;
 		AAFQMenu.debugRaycast = true;
 		game.Run("wait 1");
