@@ -376,7 +376,8 @@ static class Scenes
 		UI("SkyImage", sky.transform).Add<Image>(i => i.material = SkyMaterial);
 		sky.Add<BackgroundChanger>(b => b.scrollRect = scrollRect);
 		var tiles = UI("BackgroundTiles", c);
-		UI("Tile", tiles.transform, 0, 0, 640, 400).Add<Image>();
+		// The tile that the replicator copies stands at -640, where it adds only the flipped copy.
+		UI("Tile", tiles.transform, -640, 0, 640, 400).Add<Image>();
 		tiles.Add<ScrollBackground>(s => { s.scrollRect = scrollRect; s.scale = 0.5f; });
 		tiles.Add<BackgroundReplicator>(r => r.replaceFlipY = true);
 

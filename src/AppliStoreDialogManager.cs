@@ -30,7 +30,7 @@ public class AppliStoreDialogManager : MonoBehaviour
 	void Update ()
     {
         //Escキー(=Android単末戻るボタン)が押された時
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             // The back key is logged as a decline before the End animation closes the dialog.
             OpenAppliStoreOjichu(false);

@@ -26,7 +26,7 @@ public class ContinueManager : MonoBehaviour {
     {
         // Once the time is up nothing more runs here, so the timeout declines only once.
         if (continueTimer >= continueTime) return;
-        continueTimer += Time.fixedDeltaTime;
+        continueTimer += Time.deltaTime;
         // With continueTime 3 and 1.5 s elapsed, the gauge has lost half its width on the right.
         gauge.offsetMax = gauge.offsetMax.SetX(-gaugeSize * (Mathf.InverseLerp(0f, continueTime, continueTimer)));
 

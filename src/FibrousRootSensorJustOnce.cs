@@ -22,8 +22,8 @@ public class FibrousRootSensorJustOnce : FibrousRootSensor
         collider.transform.FindComponent<Girl>((Girl girl) =>
         {
             this.fibrousRoot.ImmidiateEnable();
+            this.switchPushed = true;
         });
-        this.switchPushed = true;
         this.switchSpriteRenderer.sprite = this.onSprite;
     }
 

@@ -70,7 +70,7 @@ public class OptionManager : MonoBehaviour
     void Update ()
     {
         //Escキー(=Android単末戻るボタン)が押された時
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             canvasAnimator.SetTrigger("End");
         }

@@ -161,14 +161,16 @@ public static class RadishGameDataManager
 	}
 
 	/// <summary>
-	/// Replaces the cache only if the string decrypts and parses. On failure the cache stays as it
-	/// was and false is returned.
+	/// Replaces the cache only if the string decrypts and parses, padded to the stage count as a
+	/// load is. On failure the cache stays as it was and false is returned.
 	/// </summary>
 	public static bool OverWriteRadishGameData(string dataString)
 	{
 		try
 		{
-			dataCache = StringToRadishGameData(dataString);
+			RadishGameData gameData = StringToRadishGameData(dataString);
+			gameData.OnDeserialized();
+			dataCache = gameData;
 			return true;
 		}
 		catch

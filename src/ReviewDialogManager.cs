@@ -33,7 +33,7 @@ public class ReviewDialogManager : MonoBehaviour
 	void Update ()
     {
         //Escキー(=Android単末戻るボタン)が押された時
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             // The back key is recorded as a decline before the End animation closes the dialog.
             Review(false);

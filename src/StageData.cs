@@ -146,7 +146,7 @@ public class StageData : ScriptableObject
 		}
 
 		// Clears the saved death point whenever the stage is finished.
-		RadishGameDataManager.RadishGameData.stageDataList[Index].previousDeadPlace = -1f;
+		PreviousDeadPlaceLerp = -1f;
 	}
 
 	public void StageSkip()

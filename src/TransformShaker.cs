@@ -7,6 +7,7 @@ using UnityEngine;
 public class TransformShaker : MonoBehaviour
 {
     private Vector3 position;
+    private Coroutine shaking;
 
     public float shakeTime = 0.5f;
     public float distanceY = 1.0f;
@@ -14,13 +15,17 @@ public class TransformShaker : MonoBehaviour
 
     public void Shake()
     {
-        StartCoroutine(Lerp());
+        // A shake called mid-shake starts again from the rest position.
+        if (shaking != null)
+        {
+            StopCoroutine(shaking);
+            transform.position = position;
+        }
+        shaking = StartCoroutine(Lerp());
     }
 
     IEnumerator Lerp()
     {
-        // The start position is read each call, so calling Shake again mid-shake takes the
-        // displaced position as the new rest position.
         position = transform.position;
         // t grows by frame time over shakeTime, so the last step can overshoot 1 slightly;
         // position is reset after the loop for that reason.
@@ -35,5 +40,6 @@ public class TransformShaker : MonoBehaviour
             yield return null;
         }
         transform.position = position;
+        shaking = null;
     }
 }

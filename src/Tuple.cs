@@ -59,9 +59,8 @@ public sealed class Tuple<T1, T2, T3, T4>
 
 	public override bool Equals (object o)
 	{
-		// Exact type match, so a derived type never equals this one; a null argument throws here
-		// instead of returning false.
-		if (o.GetType() != typeof(Tuple<T1, T2, T3, T4>))
+		// Exact type match, so a derived type never equals this one; a null argument is not equal.
+		if (o == null || o.GetType() != typeof(Tuple<T1, T2, T3, T4>))
 			return false;
 
 		var other = (Tuple<T1, T2, T3, T4>)o;

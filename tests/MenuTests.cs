@@ -176,9 +176,16 @@ public class MenuTests
 		Assert.Contains("scene load StageSelect", output);
 
 		using var declined = new TestGame();
-		output = ClearStage12(declined) + declined.Run("key Escape\nwait 2");
-		Assert.Contains("analytics Review StageName=Stage012 Transition=False", output);
-		Assert.DoesNotContain("url", output);
+		ClearStage12(declined);
+		// The back key held for a few frames is one answer.
+		for (int frame = 0; frame < 5; frame++)
+		{
+			Input.HoldKey(KeyCode.Escape);
+			Player.Frame();
+		}
+		output = declined.Run("wait 2");
+		Assert.Single(declined.Lines, l => l.StartsWith("analytics Review StageName=Stage012 Transition=False"));
+		Assert.DoesNotContain("url", declined.Output);
 		Assert.Contains("scene load StageSelect", output);
 	}
 

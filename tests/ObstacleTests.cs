@@ -103,7 +103,17 @@ public class ObstacleTests
 
 		using var again = Launch(3);
 		again.Run(Opening);
-		again.Until(() => SwitchOn("FibrousRootSensorJustOnce"), "tap\nwait 0.3", 60);
+		again.Until(() => Object("FibrousRootSensorJustOnce") != null, "tap\nwait 0.3", 60);
+		var once = Object("FibrousRootSensorJustOnce");
+		// Something other than the girl on the switch first leaves the root for her.
+		var other = new GameObject("Other");
+		other.AddComponent<BoxCollider>();
+		other.AddComponent<Rigidbody>();
+		other.transform.position = once.transform.position;
+		again.Run("wait 0.05");
+		UnityEngine.Object.Destroy(other);
+		var root = once.GetComponent<FibrousRootSensor>().fibrousRoot.GetComponent<Collider>();
+		again.Until(() => root.enabled, "tap\nwait 0.3", 60);
 		again.Run("wait 3");
 		Assert.True(SwitchOn("FibrousRootSensorJustOnce"));
 	}
@@ -186,11 +196,18 @@ public class ObstacleTests
 	[Fact]
 	public void DecliningOrLettingTheGaugeRunOutEndsTheStage()
 	{
-		foreach (var answer in new[] { "click NoThanksButton\nwait 2", "wait 3" })
+		foreach (var answer in new[] { "click NoThanksButton\nwait 2", "wait 2.5" })
 		{
 			using var game = Launch(2);
 			game.Run(Opening + Climb(40));
 			var gauge = TestGame.Find<RectTransform>("Gauge");
+			if (answer.StartsWith("wait"))
+			{
+				// The gauge runs down in game time: a third of its width a second.
+				float shown = gauge.offsetMax.x;
+				game.Run("wait 0.5");
+				Assert.Equal(shown - 400f / 6f, gauge.offsetMax.x, 1f);
+			}
 			var output = game.Run(answer + "\nwait 1");
 			if (answer.StartsWith("wait")) Assert.Equal(-400f, gauge.offsetMax.x, 0.01f);
 			Assert.Contains("animator ContinueCanvas Close", output);

@@ -194,6 +194,7 @@ public class PlayTests
 		stage.StageClear(true);
 		Assert.Equal(StageState.Cleared, stage.StageState);
 		Assert.Equal(-1f, RadishGameDataManager.RadishGameData.GetStageData(3).previousDeadPlace);
+		Assert.Equal(-1f, stage.PreviousDeadPlaceLerp);
 	}
 
 	[Fact]

@@ -92,18 +92,22 @@ public class SaveDataTests
 	[Fact]
 	public void ASaveOfFewerStagesIsPaddedToTheStageCount()
 	{
-		string data;
+		string data, saved;
 		using (var game = new TestGame())
 		{
 			data = game.DataPath;
 			Saved(20).stageState = StageState.Cleared;
 			RadishGameDataManager.RadishGameData.stageDataList.RemoveRange(20, 80);
+			saved = RadishGameDataManager.GetRadishGameDataString();
 		}
 		using (new TestGame(data))
 		{
 			Assert.Equal(100, RadishGameDataManager.RadishGameData.stageDataList.Count);
 			Assert.Equal(StageState.Cleared, Saved(20).stageState);
 			Assert.Equal(StageState.NonCleared, Saved(21).stageState);
+			// Data of fewer stages written over the cache is padded the same.
+			Assert.True(RadishGameDataManager.OverWriteRadishGameData(saved));
+			Assert.Equal(StageState.NonCleared, Saved(100).stageState);
 		}
 	}
 

@@ -19,7 +19,6 @@ namespace UnityEngine
 		public static float deltaTime => FrameTime * timeScale;
 		public static float smoothDeltaTime => deltaTime;
 		public static float unscaledDeltaTime => FrameTime;
-		public static float fixedDeltaTime = 0.02f;
 		public static float realtimeSinceStartup => frameCount * FrameTime;
 
 		internal static void Reset()
@@ -43,6 +42,7 @@ namespace UnityEngine
 	{
 		static bool mouseDown;
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> keysBefore = new HashSet<KeyCode>();
 		public static Vector3 mousePosition { get; private set; }
 
 		public static void Tap(Vector3 screenPosition)
@@ -54,11 +54,15 @@ namespace UnityEngine
 		internal static void Clear()
 		{
 			mouseDown = false;
+			keysBefore.Clear();
+			keysBefore.UnionWith(keys);
 			keys.Clear();
 		}
 
 		public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
 		public static bool GetKey(KeyCode key) => keys.Contains(key);
+		/// <summary>Only in the first frame of a hold.</summary>
+		public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !keysBefore.Contains(key);
 	}
 
 	public static class Screen
