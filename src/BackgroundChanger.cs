@@ -25,10 +25,10 @@ public class BackgroundChanger : MonoBehaviour
 
 	void Start()
 	{
-		var diff = scrollRect.horizontalNormalizedPosition;
-		if (diff < threshold40)
+		var position = scrollRect.horizontalNormalizedPosition;
+		if (position < threshold40)
 			lerp = 0f;
-		else if (diff < threshold80)
+		else if (position < threshold80)
 			lerp = 1f;
 		else
 			lerp = 2f;
@@ -41,25 +41,25 @@ public class BackgroundChanger : MonoBehaviour
 
 	void Update()
 	{
-		var diff = scrollRect.horizontalNormalizedPosition;
+		var position = scrollRect.horizontalNormalizedPosition;
 		// lerp is set here before the coroutine runs, which keeps the branch from firing again
 		// every frame until the coroutine writes over it.
-		if (lerp <= 0f && threshold40 <= diff && diff <= threshold80)
+		if (lerp <= 0f && threshold40 <= position && position <= threshold80)
 		{
 			lerp = 0f;
 			StartCoroutine(Lerp(skyMaterial, 1f, 0.5f));
 		}
-		else if (lerp >= 1f &&  threshold40 > diff)
+		else if (lerp >= 1f &&  threshold40 > position)
 		{
 			lerp = 1f;
 			StartCoroutine(Lerp(skyMaterial, 0f, 0.5f));
 		}
-		else if (lerp <= 1f && threshold80 <= diff)
+		else if (lerp <= 1f && threshold80 <= position)
 		{
 			lerp = 1f;
 			StartCoroutine(Lerp(skyMaterial, 2f, 0.5f));
 		}
-		else if (lerp >= 2f && threshold80 > diff)
+		else if (lerp >= 2f && threshold80 > position)
 		{
 			lerp = 2f;
 			StartCoroutine(Lerp(skyMaterial, 1f, 0.5f));

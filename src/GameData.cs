@@ -8,12 +8,12 @@ public class GameData : ScriptableObject
 
 	public int StageCount => stages.Length;
 	
-	public int ClearedStageCount => stages.ToList().Count(stage => { return stage.IsCleared; });
+	public int ClearedStageCount => stages.ToList().Count(stage => stage.IsCleared);
 
 	/// <summary>
-	/// Counts stages whose state value is 2 or more, plus one for the next stage to show.
+	/// Counts stages Skipped or Cleared, plus one for the next stage to show.
 	/// </summary>
-	public int ViewedStageCount => stages.ToList().Count(stage => { return (int)stage.StageState >= 2; }) + 1;
+	public int ViewedStageCount => stages.ToList().Count(stage => stage.StageState >= StageState.Skipped) + 1;
 	
 	public void FindStageData(int index, System.Action<StageData> action)
 	{

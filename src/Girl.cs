@@ -138,7 +138,7 @@ public class Girl : MonoBehaviour
     /// <summary>
     /// 障害物で死んだアニメーションを開始する
     /// </summary>
-    public void ObstacleDead(bool isGorrila)
+    public void ObstacleDead(bool isGorilla)
     {
         girlState = GirlState.Dead;
         Cure();
@@ -146,7 +146,7 @@ public class Girl : MonoBehaviour
         girlAnimation.AnimationPlay("flip", () =>
         {
             SoundManager.Instance.PlaySE("Sounds/SE/se_jkLanding");
-            GameManager.Instance.FailedObstacle(isGorrila);
+            GameManager.Instance.FailedObstacle(isGorilla);
             deadParticle.gameObject.SetActive(true);
             cameraShaker.Shake();
             girlAnimation.gameObject.SetActive(false);
@@ -224,11 +224,11 @@ public class Girl : MonoBehaviour
             {
                 case GirlState.Fall:
                 case GirlState.Climb:
-                    float nextVelocity = girlVelocity;
+                    float previousVelocity = girlVelocity;
                     girlVelocity = Mathf.Max(maxFallSpeed, girlVelocity + gravity * Time.deltaTime);
                     // The sign change from rising to falling is the top of a jump, where she
                     // clings before falling.
-                    if (nextVelocity > 0 && 0 >= girlVelocity)
+                    if (previousVelocity > 0 && 0 >= girlVelocity)
                     {
                         // While sweating the fatigue cling time is used; a zero cling time skips
                         // clinging and she falls at once.

@@ -8,7 +8,7 @@ public abstract class Item<T> : MonoBehaviour where T : StatusAilment
     [Range(0, 3)]
     public int level = 0;
 
-    ItemLevel itemlevel;
+    ItemLevel itemLevel;
 
     [Header("効果持続距離")]
     public float effectHeight = 10;
@@ -35,11 +35,11 @@ public abstract class Item<T> : MonoBehaviour where T : StatusAilment
         // Level 0 shows no level badge.
         if (0 < level)
         {
-            itemlevel = Instantiate(RadishManager.Instance.itemLevelPrefab);
-            itemlevel.Initialize(level);
-            var p = itemlevel.transform.position;
-            itemlevel.transform.parent = transform;
-            itemlevel.transform.localPosition = p;
+            itemLevel = Instantiate(RadishManager.Instance.itemLevelPrefab);
+            itemLevel.Initialize(level);
+            var p = itemLevel.transform.position;
+            itemLevel.transform.parent = transform;
+            itemLevel.transform.localPosition = p;
         }
     }
 
@@ -58,8 +58,8 @@ public abstract class Item<T> : MonoBehaviour where T : StatusAilment
 
         // The collider is turned off at once so the item can trigger only once.
         GetComponent<Collider>().enabled = false;
-        if (itemlevel)
-            itemlevel.gameObject.SetActive(false);
+        if (itemLevel)
+            itemLevel.gameObject.SetActive(false);
 
         transform.FindChildrensComponent<Script_SpriteStudio_Root>((animation) =>
         {

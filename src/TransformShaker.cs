@@ -35,8 +35,8 @@ public class TransformShaker : MonoBehaviour
             // The angle sweeps shakeCount full sine periods, e.g. 3 periods over 0.5 seconds,
             // while the amplitude falls linearly from distanceY to zero.
             float angle = Mathf.Lerp(0f, Mathf.PI * 2f * shakeCount, t);
-            float _distanceY = Mathf.Lerp(distanceY, 0f, t);
-            transform.SetPositionY(position.y + Mathf.Sin(angle) * _distanceY);
+            float currentDistanceY = Mathf.Lerp(distanceY, 0f, t);
+            transform.SetPositionY(position.y + Mathf.Sin(angle) * currentDistanceY);
             yield return null;
         }
         transform.position = position;

@@ -24,21 +24,21 @@ public class TrophyManager : MonoBehaviour
 		foreach (var pair in list)
 		{
 			// minStageNum から max(pair.Key, GameDataManager.GameData.StageCount) の間に未クリアの面数が無かったら成立
-			bool flg = true;
-			// A trophy shows only if every stage in this range has state value 3 or higher; a
+			bool allCleared = true;
+			// A trophy shows only if every stage in this range is Cleared or higher; a
 			// range with no stages, such as equal keys, leaves it shown.
 			for (int i = minStageNum; i < pair.Key; i++)
 			{
-				if (!flg)
+				if (!allCleared)
 					break;
-				GameDataManager.GameData.FindStageData(i, sd =>
+				GameDataManager.GameData.FindStageData(i, stageData =>
 				{
                     // StageState.PERFECT, NONE の2種類だけ受け付ける
-                    flg = (int)sd.StageState >= 3;
+                    allCleared = stageData.StageState >= StageState.Cleared;
 				});
 			}
 
-			if (flg)
+			if (allCleared)
 			{
 				pair.Value.SetActive(true);
 				count++;
