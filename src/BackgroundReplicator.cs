@@ -30,7 +30,7 @@ public class BackgroundReplicator : MonoBehaviour {
 	
 	private Transform Replace(Transform prefab, float positionX)
 	{
-		var instance = Instantiate<Transform>(prefab);
+		var instance = Instantiate(prefab);
 		instance.SetParentKeepState(transform);
 		instance.localPosition = new Vector3(positionX, 0f, 0f);
 		return instance;

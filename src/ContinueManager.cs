@@ -14,7 +14,7 @@ public class ContinueManager : MonoBehaviour {
 
     float continueTimer = 0f;
     float gaugeSize;
-    Action func;
+    Action closedAction;
 
     bool finishedPlayingFlag = false;
 
@@ -28,7 +28,7 @@ public class ContinueManager : MonoBehaviour {
         if (continueTimer >= continueTime) return;
         continueTimer += Time.deltaTime;
         // With continueTime 3 and 1.5 s elapsed, the gauge has lost half its width on the right.
-        gauge.offsetMax = gauge.offsetMax.SetX(-gaugeSize * (Mathf.InverseLerp(0f, continueTime, continueTimer)));
+        gauge.offsetMax = gauge.offsetMax.SetX(-gaugeSize * Mathf.InverseLerp(0f, continueTime, continueTimer));
 
         if (continueTimer < continueTime) return;
         UnExecutionContinue();
@@ -58,7 +58,7 @@ public class ContinueManager : MonoBehaviour {
             case AdManager.RAD_MovieStatus.AdClose:
                 // Continue only if FinishedPlaying arrived before the close, since closing early
                 // declines.
-                if(finishedPlayingFlag==true){
+                if(finishedPlayingFlag){
                     ExecutionContinue();
                 }else{
                     UnExecutionContinue();
@@ -74,20 +74,20 @@ public class ContinueManager : MonoBehaviour {
     {
         
         canvasAnimator.SetTrigger("Close");
-        func = SingletonMonoBehaviour<GameManager>.Instance.ExecutionContinue;
+        closedAction = SingletonMonoBehaviour<GameManager>.Instance.ExecutionContinue;
         // The one-second delay lets the Close animation play before GameManager acts.
-        Invoke(nameof(Func), 1);
+        Invoke(nameof(RunClosedAction), 1);
     }
 
     public void UnExecutionContinue()
     {
         canvasAnimator.SetTrigger("Close");
-        func = SingletonMonoBehaviour<GameManager>.Instance.UnExecutionContinue;
-        Invoke(nameof(Func), 1);
+        closedAction = SingletonMonoBehaviour<GameManager>.Instance.UnExecutionContinue;
+        Invoke(nameof(RunClosedAction), 1);
     }
 
-    private void Func()
+    private void RunClosedAction()
     {
-        func();
+        closedAction();
     }
 }

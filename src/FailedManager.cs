@@ -78,16 +78,14 @@ public class FailedManager : MonoBehaviour
 
     private void MovieRewardCallback(AdManager.RAD_MovieStatus state)
     {
-#if true
         Debug.Log($"move_state_name = {state}\n");
-#endif
         switch (state)
         {
             case AdManager.RAD_MovieStatus.FinishedPlaying:
                 finishedPlayingFlag = true;
                 break;
             case AdManager.RAD_MovieStatus.AdClose:
-                if(finishedPlayingFlag==true){
+                if(finishedPlayingFlag){
                     SingletonMonoBehaviour<GameManager>.Instance.StageSkip();
                 }
                 break;

@@ -155,10 +155,10 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		get {
 			// Squares the climb height, plus 5, between a third of the goal and the goal. For
 			// goalHeight 30, a climb of 5 gives InverseLerp(100, 900, 100) = 0.
-			var rate = Mathf.InverseLerp(Mathf.Pow(goalHeight / 3f, 2f), Mathf.Pow(goalHeight, 2f), Mathf.Pow((girl.ClimbHeight + 5f), 2f));
+			var rate = Mathf.InverseLerp(Mathf.Pow(goalHeight / 3f, 2f), Mathf.Pow(goalHeight, 2f), Mathf.Pow(girl.ClimbHeight + 5f, 2f));
 			// Each failure below four lowers the rate by 0.1; with 0 failures it drops by 0.4,
 			// from 4 failures on nothing.
-			rate -= Mathf.Max(0f, (0.1f) * (4 - this.StageData.FailedCount));
+			rate -= Mathf.Max(0f, 0.1f * (4 - this.StageData.FailedCount));
 			return rate;
 		}
 	}
@@ -263,7 +263,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		}
 
 		// 初期設定部分。ステージブロック数からステージゴール高さと、デッドラインの高さを決める。
-		goalHeight = stageData.StageBlockCount * (Camera.main.orthographicSize * 2f) + (Camera.main.orthographicSize) - girl.transform.position.y;
+		goalHeight = stageData.StageBlockCount * Camera.main.orthographicSize * 2f + Camera.main.orthographicSize - girl.transform.position.y;
 		deadLinePosition = deadLine.position.y;
 
 		// ビュータイトル記録されてたらゴリラ読み込みと開始
@@ -450,11 +450,10 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		progressGorillaSlider.value = GorillaHeightLerp;
 
 		// 高さの算出
-		float hl = HeightLerp;
-		progressSlider.value = hl;
+		float heightLerp = HeightLerp;
+		progressSlider.value = heightLerp;
 		// Converts the 0 to 1 rate into stage height units; only the maximum is kept.
-		var hr = hl * stageData.Height;
-		this.maxClimbHeight = Mathf.Max(maxClimbHeight, hr);
+		this.maxClimbHeight = Mathf.Max(maxClimbHeight, heightLerp * stageData.Height);
 
 		// コンティニュー時はタイム記録を進めない
 		if (!this.isContinued) {

@@ -18,10 +18,9 @@ public class InitializeUnitySettings : MonoBehaviour
 
 		Screen.fullScreen = false;
 
-		bool existsData = RadishGameDataManager.ExistsRadishGameData();
 		// Once the combined save or its backup exists, the old per-key values are never read
 		// again.
-		if (existsData)
+		if (RadishGameDataManager.ExistsRadishGameData())
 		{
 			return;
 		}
@@ -36,7 +35,6 @@ public class InitializeUnitySettings : MonoBehaviour
 		}
 		else if (!DataManager.Exists("DataMigrated"))
 		{
-			GameData gameData = GameDataManager.GameData;
 			// The old format stored StageState for stages 1 to 100. Stage n goes to list index
 			// n-1.
 			for (int stage = 1; stage <= 100; stage++)

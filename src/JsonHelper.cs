@@ -13,13 +13,10 @@ public static class JsonHelper
 
 	public static object[] GetJsonArray(string json, Type type) {
 		// reflectionでstatic T[] JsonToArray<T>(string json)をObject[]で呼び出す
-		var jsonhelper = typeof(JsonHelper);
 		// GetMethod looks this up by name, so JsonToArray must stay public and must not be
 		// overloaded.
-		var toArray = jsonhelper.GetMethod("JsonToArray");
-		var tExecutableObject = toArray.MakeGenericMethod(new[]{type});
-		var arrays = new [] { json };
-		var result = tExecutableObject.Invoke(null, arrays);
+		var toArray = typeof(JsonHelper).GetMethod("JsonToArray").MakeGenericMethod(type);
+		var result = toArray.Invoke(null, new object[] { json });
 		return ((System.Collections.IEnumerable)result).Cast<object>().ToArray();
 	}
 

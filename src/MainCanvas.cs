@@ -54,11 +54,11 @@ public class MainCanvas : MonoBehaviour
 	{
 		// The reference aspect 640/1136 is about 0.563. A narrower screen, such as 1125/2436 ≈
 		// 0.462, scales by width so the 640 reference width fits.
-		float dst = 640f / 1136f;
-		float device = (float)Screen.width / (float)Screen.height;
+		float referenceAspect = 640f / 1136f;
+		float deviceAspect = (float)Screen.width / Screen.height;
 
 		// 横幅が理論値より大きい場合は補正しない
-		if (dst > device)
+		if (referenceAspect > deviceAspect)
 		{
 			CanvasScaler scaler = GetComponent<CanvasScaler>();
 			scaler.matchWidthOrHeight = 0f; // width

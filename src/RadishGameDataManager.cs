@@ -152,12 +152,10 @@ public static class RadishGameDataManager
 
 	private static RadishGameData CreateData()
 	{
-		var data = new RadishGameData
+		return new RadishGameData
 		{
 			lastPlayedVersion = Application.version,
 		};
-
-		return data;
 	}
 
 	/// <summary>
@@ -189,8 +187,7 @@ public static class RadishGameDataManager
 
 	public static string GetRadishGameDataString()
 	{
-		string dataString = RadishGameDataToString(RadishGameData);
-		return dataString;
+		return RadishGameDataToString(RadishGameData);
 	}
 
 	private static string RadishGameDataToString(RadishGameData data)

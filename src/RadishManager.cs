@@ -153,7 +153,7 @@ public class RadishManager : SingletonMonoBehaviour<RadishManager>
             return;
         }
 
-        var resourcesDir = string.Format("Gorilla/");
+        var resourcesDir = "Gorilla/";
 
         switch (myStageData.radishSpriteData.radishType)
         {
@@ -329,21 +329,21 @@ public class RadishManager : SingletonMonoBehaviour<RadishManager>
         if (scrollRadishCount < myStageData.StageBlockCount)
         {
             //障害物を配置
-            Transform myTransform = Instantiate(myStageData.stageBlockPrefabs[scrollRadishCount].transform);
+            Transform stageBlock = Instantiate(myStageData.stageBlockPrefabs[scrollRadishCount].transform);
             // GameObjectのロード、Instantiateで生成したゲームオブジェクトはScene管理の対象外なので、
-            UnityEngine.SceneManagement.SceneManager.MoveGameObjectToScene(myTransform.gameObject, gameObject.scene);
-            myTransform.SetParentKeepState(radish.transform);
-            myTransform.localPosition = Vector3.zero;
+            UnityEngine.SceneManagement.SceneManager.MoveGameObjectToScene(stageBlock.gameObject, gameObject.scene);
+            stageBlock.SetParentKeepState(radish.transform);
+            stageBlock.localPosition = Vector3.zero;
 
             //状態異常ブロックを配置
             if (scrollRadishCount < myStageData.StatusAilmentBlockCount &&
                 myStageData.statusAilmentBlockPrefabs[scrollRadishCount] != null)
             {
-                Transform myTransformSAilment = Instantiate(myStageData.statusAilmentBlockPrefabs[scrollRadishCount].transform);
+                Transform statusAilmentBlock = Instantiate(myStageData.statusAilmentBlockPrefabs[scrollRadishCount].transform);
                 // GameObjectのロード、Instantiateで生成したゲームオブジェクトはScene管理の対象外なので、
-                UnityEngine.SceneManagement.SceneManager.MoveGameObjectToScene(myTransformSAilment.gameObject, gameObject.scene);
-                myTransformSAilment.SetParentKeepState(radish.transform);
-                myTransformSAilment.localPosition = Vector3.zero;
+                UnityEngine.SceneManagement.SceneManager.MoveGameObjectToScene(statusAilmentBlock.gameObject, gameObject.scene);
+                statusAilmentBlock.SetParentKeepState(radish.transform);
+                statusAilmentBlock.localPosition = Vector3.zero;
             }
 
             scrollRadishCount++;
@@ -351,7 +351,7 @@ public class RadishManager : SingletonMonoBehaviour<RadishManager>
             //ゴリラがここから出現
             if (scrollRadishCount == 2 && myStageData.enabledGorilla)
             {
-                gorilla.transform.SetPositionY(-TotalScrollHeight + -4.5f);
+                gorilla.transform.SetPositionY(-TotalScrollHeight - 4.5f);
                 gorillaIconImage.enabled = true;
                 BeginGorilla();
             }

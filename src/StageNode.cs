@@ -64,9 +64,9 @@ public class StageNode : MonoBehaviour
         // The ends are pinned to exactly 0 and 1 so float division cannot land just short of the
         // scroll limits.
         if (index == 0)
-            horizontalNormalizedPosition = 0.000f;
+            horizontalNormalizedPosition = 0f;
         else if (index == GameDataManager.GameData.StageCount - 1)
-            horizontalNormalizedPosition = 1.000f;
+            horizontalNormalizedPosition = 1f;
         else
             horizontalNormalizedPosition = (float)index / (GameDataManager.GameData.StageCount - 1);
 
@@ -92,9 +92,9 @@ public class StageNode : MonoBehaviour
 		});
 
 		// クリック範囲を広げておく
-		float dy = (stageData.StageBlockCount + 5) * centerImageDiffY + radishTop.sizeDelta.y - button.transform.localPosition.y;
-        var rt = button.GetComponent<RectTransform>();
-		rt.sizeDelta = rt.sizeDelta.SetY(dy);
+		float buttonHeight = (stageData.StageBlockCount + 5) * centerImageDiffY + radishTop.sizeDelta.y - button.transform.localPosition.y;
+        var buttonTransform = button.GetComponent<RectTransform>();
+		buttonTransform.sizeDelta = buttonTransform.sizeDelta.SetY(buttonHeight);
 
 		animator.SetBool("NonClear", !isShow);
 		InitializeRadishImage(stageData, isShow);

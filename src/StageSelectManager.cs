@@ -87,8 +87,8 @@ public class StageSelectManager : SingletonMonoBehaviour<StageSelectManager>
                     clearNode.PlayAnimationClear();
 
                     // 次のステージノードが出てくるアニメーション再生
-					var ns = infiniteScroll.GetItem(nextNodeIndex).GetComponent<StageNode>();
-                    StartCoroutine(ScrollNextNode(ns, 2.5f, 0.5f, nextHorizontalNormalizedPosition));
+					var nextNode = infiniteScroll.GetItem(nextNodeIndex).GetComponent<StageNode>();
+                    StartCoroutine(ScrollNextNode(nextNode, 2.5f, 0.5f, nextHorizontalNormalizedPosition));
                 };
             }
             else
@@ -109,8 +109,8 @@ public class StageSelectManager : SingletonMonoBehaviour<StageSelectManager>
             fadeEventReceiver.FadeInCallback = () =>
             {
                 // 次のステージノードが出てくるアニメーション再生
-                var ns = infiniteScroll.GetItem(nextNodeIndex).GetComponent<StageNode>();
-                StartCoroutine(ScrollNextNode(ns, 0, 0.5f, nextHorizontalNormalizedPosition));
+                var nextNode = infiniteScroll.GetItem(nextNodeIndex).GetComponent<StageNode>();
+                StartCoroutine(ScrollNextNode(nextNode, 0, 0.5f, nextHorizontalNormalizedPosition));
             };
         }
     }
@@ -126,7 +126,7 @@ public class StageSelectManager : SingletonMonoBehaviour<StageSelectManager>
             return;
 
         // おしゃれなやつ
-        if (Input.GetKey(KeyCode.Escape) && viewDialogInterval > 1d)
+        if (Input.GetKey(KeyCode.Escape) && viewDialogInterval > 1f)
         {
             DialogManager.Instance.SetLabel("OK", "キャンセル", "Close");
             DialogManager.Instance.ShowSelectDialog("大根にしがみつく女子高生", "終了しますか？", result => { if (result) Application.Quit(); });

@@ -66,9 +66,7 @@ public class SuccessManager : SingletonMonoBehaviour<SuccessManager>
         // file of that name.
         string fileName = string.Format("{0}/{1}", Application.persistentDataPath, shareImageFileName);
         Texture2D thumbnail = Resources.Load<Texture2D>("twitterImg");
-        byte[] bytes;
-        bytes = thumbnail.EncodeToPNG();
-        File.WriteAllBytes(fileName, bytes);
+        File.WriteAllBytes(fileName, thumbnail.EncodeToPNG());
     }
 
     void Update()
@@ -104,7 +102,7 @@ public class SuccessManager : SingletonMonoBehaviour<SuccessManager>
     void Share()
     {
 		// シェア結果用コールバック
-		System.Action<bool> cb = (result) =>
+		System.Action<bool> callback = (result) =>
 		{
 			if (result)
 				AnalyticsManager.Share(GameManager.Instance.StageData);
@@ -118,7 +116,7 @@ public class SuccessManager : SingletonMonoBehaviour<SuccessManager>
 		ShareManager.Instance.ShareTwitter(
               tweetString,
               ScreenShotManager.Instance.GetTexture(),
-              cb
+              callback
           );
     }
 
