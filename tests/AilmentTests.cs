@@ -6,7 +6,7 @@ using Xunit;
 using static TestGame;
 using static PlayTests;
 
-/// <summary>Job 8: items, status ailments and status ailment blocks.</summary>
+/// <summary>Items, status ailments and status ailment blocks.</summary>
 public class AilmentTests
 {
 	static Girl Girl => GameManager.Instance.girl;

@@ -6,7 +6,7 @@ using Xunit;
 using static TestGame;
 using static PlayTests;
 
-/// <summary>Jobs 9 to 12: stage select, options, dialogs and localization.</summary>
+/// <summary>Stage select, options, dialogs and localization.</summary>
 public class MenuTests
 {
 	static StageNode Node(int stage) => Object("StageNode" + stage).GetComponent<StageNode>();

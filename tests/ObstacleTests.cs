@@ -6,7 +6,7 @@ using Xunit;
 using static TestGame;
 using static PlayTests;
 
-/// <summary>Jobs 5 to 7: obstacles, continue after a hit, skip a stage.</summary>
+/// <summary>Obstacles, continue after a hit, skip a stage.</summary>
 public class ObstacleTests
 {
 	static GameManager Game => GameManager.Instance;

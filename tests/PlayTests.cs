@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestGame;
 
-/// <summary>Jobs 1 to 4 and 14: launch, play, clear and fall.</summary>
+/// <summary>Launch, play, clear and fall.</summary>
 public class PlayTests
 {
 	public const string Opening = "wait 4\nclick StartButton\n";

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static PlayTests;
 
-/// <summary>Job 13: the encrypted save with its backup, its recovery, the old format's migration, play time.</summary>
+/// <summary>The encrypted save with its backup, its recovery, the old format's migration, play time.</summary>
 public class SaveDataTests
 {
 	const string Main = "SaveData?tag=RadishGameData";

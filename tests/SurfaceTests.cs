@@ -5,7 +5,7 @@ using Xunit;
 using static TestGame;
 using static PlayTests;
 
-/// <summary>Job 15: the rest of what the code offers.</summary>
+/// <summary>The rest of what the code offers.</summary>
 public class SurfaceTests
 {
 
